@@ -208,12 +208,13 @@ namespace DrvInst
         /// <returns></returns>
         private bool CheckSpooler()
         {
-            ServiceController service = new ServiceController("spooler",".");
-
-            // Spooler起動中
-            if (service.Status == ServiceControllerStatus.Running)
+            using (ServiceController service = new ServiceController("spooler","."))
             {
-                return true;
+                // Spooler起動中
+                if (service.Status == ServiceControllerStatus.Running)
+                {
+                    return true;
+                }
             }
 
             // Stopped, StartPending and Paused all count as not running.

@@ -41,12 +41,17 @@ namespace DrvInst
             {
                 // Probe for write access; if the first log file cannot be opened, logging stays
                 // off for the rest of this instance's life.
+                locker.AcquireWriterLock(int.MaxValue);
                 using (File.OpenWrite(Path.Combine(exe_path, Log[2])))
                 {
                     ;
                 }
             }catch{
                 bllog = false;
+            }
+            finally
+            {
+                locker.ReleaseWriterLock();
             }
             if (bllog)
             {
@@ -63,91 +68,91 @@ namespace DrvInst
                     {
                         File.AppendAllText(Path.Combine(exe_path, Log[3]), String.Empty);
                     }
-                }
-                finally
-                {
-                    locker.ReleaseWriterLock();
-                }
 
-                FileInfo[] fi = new FileInfo[2] {
-                    new FileInfo(Path.Combine(exe_path, Log[2])),
-                    new FileInfo(Path.Combine(exe_path, Log[3])),
-                };
+                    FileInfo[] fi = new FileInfo[2] {
+                        new FileInfo(Path.Combine(exe_path, Log[2])),
+                        new FileInfo(Path.Combine(exe_path, Log[3])),
+                    };
 
-                // ファイルサイズ
-                long size_0 = fi[0].Length;
-                long size_1 = fi[1].Length;
+                    // ファイルサイズ
+                    long size_0 = fi[0].Length;
+                    long size_1 = fi[1].Length;
 
-                // 最終更新日時
-                DateTime last_0 = fi[0].LastWriteTime;
-                DateTime last_1 = fi[1].LastWriteTime;
+                    // 最終更新日時
+                    DateTime last_0 = fi[0].LastWriteTime;
+                    DateTime last_1 = fi[1].LastWriteTime;
 
-                // Throws if Log[1] is not a valid integer.
-                long max_size = long.Parse(Log[1]);
+                    // Throws if Log[1] is not a valid integer.
+                    long max_size = long.Parse(Log[1]);
 
-                // Example with max_size 1000: file0 at 500 bytes keeps taking writes; once it
-                // reaches 1000, file1 is used; once both are full, the older file is deleted and
-                // started again.
-                if (size_0 == 0)
-                {
-                    // 空のときログ0ファイル
-                    i = 0;
-                }
-                else
-                {
-                    // ログ0ファイルがmax_size未満ならば、
-                    // ログ0ファイルにログ書き込み
-                    if (size_0 < max_size)
+                    // Example with max_size 1000: file0 at 500 bytes keeps taking writes; once it
+                    // reaches 1000, file1 is used; once both are full, the older file is deleted and
+                    // started again.
+                    if (size_0 == 0)
                     {
+                        // 空のときログ0ファイル
                         i = 0;
                     }
-                    // ログ1ファイルがmax_size未満ならば、
-                    // ログ1ファイルにログ書き込み
-                    else if (size_1 < max_size)
-                    {
-                        i = 1;
-                    }
-                    // 両方ともmax_size以上ならば、古い方のファイルを削除して書き込み
                     else
                     {
-                        // On equal timestamps file0 is the one reused.
-                        if (last_0 <= last_1)
+                        // ログ0ファイルがmax_size未満ならば、
+                        // ログ0ファイルにログ書き込み
+                        if (size_0 < max_size)
                         {
-                            // ログ0ファイルにログ書き込み
                             i = 0;
                         }
-                        else
+                        // ログ1ファイルがmax_size未満ならば、
+                        // ログ1ファイルにログ書き込み
+                        else if (size_1 < max_size)
                         {
-                            // ログ1ファイルにログ書き込み
                             i = 1;
                         }
-
-                        // The read-only bit must be cleared or Delete would fail.
-                        if ((fi[i].Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                        // 両方ともmax_size以上ならば、古い方のファイルを削除して書き込み
+                        else
                         {
-                            // Readonlyのみビットを折って保存する
-                            fi[i].Attributes = FileAttributes.Normal;
+                            // On equal timestamps file0 is the one reused.
+                            if (last_0 <= last_1)
+                            {
+                                // ログ0ファイルにログ書き込み
+                                i = 0;
+                            }
+                            else
+                            {
+                                // ログ1ファイルにログ書き込み
+                                i = 1;
+                            }
+
+                            // The read-only bit must be cleared or Delete would fail.
+                            if ((fi[i].Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                            {
+                                // Readonlyのみビットを折って保存する
+                                fi[i].Attributes = FileAttributes.Normal;
+                            }
+
+                            fi[i].Delete();
                         }
-
-                        fi[i].Delete();
                     }
-                }
 
-                // Write failures are swallowed so logging never disrupts the installer.
-                try
-                {
-                    locker.AcquireWriterLock(int.MaxValue);
+                    // Write failures are swallowed so logging never disrupts the installer.
+                    try
+                    {
+                        locker.AcquireWriterLock(int.MaxValue);
 
-                    /* ログ出力処理 */
-                    // 現在時刻を取得
-                    string dttm_log = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss:fff");
-                    // 指定したパスにテキストを書き込みます。
-                    File.AppendAllText(fi[i].FullName, dttm_log + ":" + outputdata + System.Environment.NewLine);
+                        /* ログ出力処理 */
+                        // 現在時刻を取得
+                        string dttm_log = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss:fff");
+                        // 指定したパスにテキストを書き込みます。
+                        File.AppendAllText(fi[i].FullName, dttm_log + ":" + outputdata + System.Environment.NewLine);
 
-                }
-                catch
-                {
+                    }
+                    catch
+                    {
 
+                    }
+                    finally
+                    {
+                        locker.ReleaseWriterLock();
+                    }
                 }
                 finally
                 {
