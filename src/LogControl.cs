@@ -136,8 +136,6 @@ namespace DrvInst
                     // Write failures are swallowed so logging never disrupts the installer.
                     try
                     {
-                        locker.AcquireWriterLock(int.MaxValue);
-
                         /* ログ出力処理 */
                         // 現在時刻を取得
                         string dttm_log = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss:fff");
@@ -148,10 +146,6 @@ namespace DrvInst
                     catch
                     {
 
-                    }
-                    finally
-                    {
-                        locker.ReleaseWriterLock();
                     }
                 }
                 finally
