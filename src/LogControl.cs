@@ -32,8 +32,6 @@ namespace DrvInst
             {
                 bllog = false;
             }
-
-            XmlSetting x = new XmlSetting();
         }
 
         public void OutputDebugLog(string outputdata){
