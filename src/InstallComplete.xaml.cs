@@ -17,7 +17,7 @@ namespace DrvInst
         /// Copied from the main window at construction; later changes there are not seen by this
         /// dialog.
         /// </summary>
-        private bool result_int;
+        private bool result_inst;
         private bool restart_flg;
         private bool pnp_flg;
         private MainWindow mW;
@@ -34,7 +34,7 @@ namespace DrvInst
             DipTitleUI = mainWindow.DipTitleUI;
             InstallCompleteUI = mainWindow.InstallCompleteUI;
 
-            result_int = mainWindow.result_inst;
+            result_inst = mainWindow.result_inst;
             restart_flg = mainWindow.restart_flg;
             pnp_flg = mainWindow.pnp_flg;
 
@@ -48,7 +48,7 @@ namespace DrvInst
 
             // On success the printer-settings checkbox is offered; on failure it is hidden, so
             // Closing never opens settings.
-            if (result_int)
+            if (result_inst)
             {
                 Label1.Content = InstallCompleteUI[0];
 
